@@ -49,8 +49,8 @@ public static class Scenes
 
         var bullet = Engine.Prefab(Trigger("Bullet", 0, 0, 0.3f, 0.3f));
         Body(bullet, RigidbodyType2D.Kinematic, 0);
-        bullet.AddComponent<EnemyGun>().damage = 20;
-        var shooter = Make("EnemyShooter", 85, 2.25f).AddComponent<EnemyShooter>();
+        bullet.AddComponent<EnemyGun>().damage = 10;
+        var shooter = Make("EnemyShooter", 85, 3).AddComponent<EnemyShooter>();
         shooter.bullet = bullet;
         shooter.Velocity = -3;
         shooter.shotsPerSecond = 1;
@@ -125,7 +125,8 @@ public static class Scenes
     static void Controller()
     {
         var text = new GameObject("Text").AddComponent<Text>();
-        new GameObject("Slider").AddComponent<Slider>();
+        var slider = new GameObject("Slider").AddComponent<Slider>();
+        slider.value = slider.maxValue = 100;
         var controller = new GameObject("GameController").AddComponent<GameController>();
         controller.baseHP = 100;
         controller.PlayerChances = text;

@@ -231,9 +231,9 @@ public class JobTests
         Play("50");
         var second = Engine.Objects.Last(g => g.name == "Bullet(Clone)");
         Assert.NotSame(first, second);
-        Put("Player", second.transform.position.x - 0.6f, 2.25f);
+        Put("Player", second.transform.position.x - 0.6f, 3);
         Play("1");
-        Assert.Equal(80, Controller.actualHP);
+        Assert.Equal(90, Controller.actualHP);
         Assert.Equal(0, second.GetComponent<Rigidbody2D>().velocity.x);
         Play("76");
         Assert.True(second == null);
