@@ -69,8 +69,7 @@ namespace UnityEngine
                 foreach (var call in invokes.Where(c => c.due <= Time.time).OrderBy(c => c.due).ToList())
                 {
                     invokes.Remove(call);
-                    if (!call.target.destroyed)
-                        call.target.Send(call.method);
+                    call.target.Send(call.method);
                 }
                 Destroy(g => doomed.Any(d => Under(g, d)));
                 doomed.Clear();
