@@ -25,6 +25,9 @@ public class MovePlatform : MonoBehaviour
     float actualTime;
     float saveVelocity;
 
+    bool horizontalDown;
+    bool horizontalPressed;
+
     // Start is called before the first frame update
     void Start()
     {
@@ -38,6 +41,9 @@ public class MovePlatform : MonoBehaviour
 
     void FixedUpdate()
     {
+        // A horizontal press read in Update counts for the next physics step alone.
+        horizontalPressed = horizontalDown;
+        horizontalDown = false;
         move();
         velocityFunction();
     }
@@ -63,6 +69,10 @@ public class MovePlatform : MonoBehaviour
             rCheck = false;
         }
 
+        if (Input.GetButtonDown("Horizontal"))
+        {
+            horizontalDown = true;
+        }
 
     }
 
@@ -94,17 +104,17 @@ public class MovePlatform : MonoBehaviour
         if (collision.gameObject.CompareTag("Player"))
         {
             followFriction();
-        }
 
-        // While riding, the player's cap is raised by the platform speed plus 1 so walking works
-        // with the carried motion.
-        collision.gameObject.GetComponent<PlayerMovement>().maxVelocity = maxVelocity + Mathf.Abs(body.velocity.x) + 1;
+            // While riding, the player's cap is raised by the platform speed plus 1 so walking works
+            // with the carried motion.
+            collision.gameObject.GetComponent<PlayerMovement>().maxVelocity = maxVelocity + Mathf.Abs(body.velocity.x) + 1;
 
-        if (Input.GetButtonDown("Horizontal"))
-        {
-            // A fresh horizontal press resets the player to the platform's x speed, dropping its
-            // vertical speed.
-            collision.gameObject.GetComponent<PlayerMovement>().setBodySpeed(body.velocity.x, 0);
+            if (horizontalPressed)
+            {
+                // A fresh horizontal press resets the player to the platform's x speed, dropping its
+                // vertical speed.
+                collision.gameObject.GetComponent<PlayerMovement>().setBodySpeed(body.velocity.x, 0);
+            }
         }
 
     }

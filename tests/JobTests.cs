@@ -302,5 +302,13 @@ public class JobTests
         Assert.Equal(6, Player.maxVelocity);
         Play("130");
         Assert.True(Body("MovePlatform").velocity.x < 0);
+
+        // A crate resting on the platform leaves the player's values alone.
+        var crate = new GameObject("Crate");
+        crate.AddComponent<Collider2D>().size = new Vector2(1, 1);
+        crate.AddComponent<Rigidbody2D>();
+        crate.transform.position = platform.position + new Vector3(0, 0.75f, 0);
+        Play("10");
+        Assert.Equal(6, Player.maxVelocity);
     }
 }
