@@ -305,9 +305,9 @@ public class JobTests
 
         // A crate resting on the platform leaves the player's values alone.
         var crate = new GameObject("Crate");
-        crate.AddComponent<Collider2D>().size = new Vector2(1, 1);
+        crate.AddComponent<Collider2D>();
         crate.AddComponent<Rigidbody2D>();
-        crate.transform.position = platform.position + new Vector3(0, 0.75f, 0);
+        Put("Crate", platform.position.x, 2.25f);
         Play("10");
         Assert.Equal(6, Player.maxVelocity);
     }
