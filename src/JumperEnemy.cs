@@ -13,7 +13,7 @@ public class JumperEnemy : MonoBehaviour
     public Collider2D PlayerCollider;
     private Collider2D EnemyCollider;
 
-    private float Ray;
+    private float radius;
     public GameObject circle;
     private bool active;
 
@@ -30,18 +30,18 @@ public class JumperEnemy : MonoBehaviour
         // this object's transform.
         circle.transform.parent = null;
         // The distance to the marker circle is the trigger radius used in Update.
-        Ray = Mathf.Abs((circle.transform.position - this.transform.position).magnitude);
+        radius = Mathf.Abs((circle.transform.position - this.transform.position).magnitude);
         circle.transform.parent = this.transform;
     }
 
     // Update is called once per frame
     void Update()
     {
-        // Hysteresis: the enemy activates within Ray and only deactivates beyond 2*Ray, so it
-        // doesn't flicker at the edge.
-        if (Mathf.Abs((this.transform.position - Player.position).magnitude) <= Ray)
+        // Hysteresis: the enemy activates within radius and only deactivates beyond 2*radius, so
+        // it doesn't flicker at the edge.
+        if (Mathf.Abs((this.transform.position - Player.position).magnitude) <= radius)
             active = true;
-        else if (Mathf.Abs((this.transform.position - Player.position).magnitude) >= Ray*2)
+        else if (Mathf.Abs((this.transform.position - Player.position).magnitude) >= radius*2)
             active = false;
     }
 
