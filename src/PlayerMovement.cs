@@ -47,7 +47,7 @@ public class PlayerMovement : MonoBehaviour
     public bool alive;
     bool movingRight = true;
 
-    Transform rigbody;
+    Transform bodyTransform;
 
     public AudioSource Jump;
 
@@ -60,7 +60,7 @@ public class PlayerMovement : MonoBehaviour
         hasDoubleJumped = false;
         ani = GetComponent<Animator>();
         alive = true;
-        rigbody = body.transform;
+        bodyTransform = body.transform;
     }
 
     /// <summary>
