@@ -223,16 +223,14 @@ public class PlayerMovement : MonoBehaviour
                 hasDoubleJumped = true;
                 // Vertical speed is zeroed so the second jump has the same height whether it
                 // starts while rising or falling.
-                Vector2 jumpDown = new Vector2(body.velocity.x, 0);
-                body.velocity = jumpDown;
+                body.velocity = new Vector2(body.velocity.x, 0);
 
                 body.AddForce(new Vector2(0, jumpForce), ForceMode2D.Impulse);
                 // The impulse is applied right away, so the clamp caps the new upward speed at
                 // maxJumpSpeed.
                 if (body.velocity.y > maxJumpSpeed)
                 {
-                    Vector2 aux = new Vector2(body.velocity.x, maxJumpSpeed);
-                    body.velocity = aux;
+                    body.velocity = new Vector2(body.velocity.x, maxJumpSpeed);
                 }
         }
     }
