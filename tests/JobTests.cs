@@ -7,7 +7,7 @@ using Xunit;
 // The stand-in engine is one static world.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test for each job of ../shared/JOBS.md, played through the host of example/ with its scenes.
+// One test for each job of the game, played through the host of example/ with its scenes.
 public class JobTests
 {
     public JobTests()
@@ -30,7 +30,7 @@ public class JobTests
     static int LivesLeft => int.Parse(Lives.Substring(2));
 
     [Fact]
-    public void J1_WalkAcceleratesToMaxVelocityFlipsAndStopsByFriction()
+    public void WalkAcceleratesToMaxVelocityFlipsAndStopsByFriction()
     {
         Play("20 Horizontal=1");
         Assert.InRange(Body("Player").velocity.x, 5.2f, 6.8f);
@@ -43,7 +43,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_InTheAirInputIsScaledByAirControllAndAboveMaxVelocityOnlyBrakes()
+    public void InTheAirInputIsScaledByAirControllAndAboveMaxVelocityOnlyBrakes()
     {
         Put("Player", 0, 20);
         Play("1");
@@ -57,7 +57,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_JumpGivesJumpForceAndPlaysTheSound()
+    public void JumpGivesJumpForceAndPlaysTheSound()
     {
         Play("1 Jump");
         Assert.Equal(12, Body("Player").velocity.y);
@@ -68,7 +68,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_DoubleJumpIsCappedAndOnlyOncePerLanding()
+    public void DoubleJumpIsCappedAndOnlyOncePerLanding()
     {
         Play("1 Jump");
         Play("10");
@@ -85,7 +85,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_HoldingJumpWhileFallingGlides()
+    public void HoldingJumpWhileFallingGlides()
     {
         Put("Player", 0, 20);
         Play("40 Jump");
@@ -96,7 +96,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_DashNeedsADirectionAndWaitsForTheCoolDown()
+    public void DashNeedsADirectionAndWaitsForTheCoolDown()
     {
         Play("1 Fire2");
         Assert.Equal(0, Body("Player").velocity.x);
@@ -111,7 +111,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_WallInFrontCapsTheFallAndJumpAwayFromTheWallBehindLaunches()
+    public void WallInFrontCapsTheFallAndJumpAwayFromTheWallBehindLaunches()
     {
         Put("Player", -9.5f, 3.5f);
         Play("20 Horizontal=-1");
@@ -126,7 +126,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_DamageLowersHPNeverBelowZeroAndTheSliderShowsIt()
+    public void DamageLowersHPNeverBelowZeroAndTheSliderShowsIt()
     {
         Controller.setDamage(30);
         Play("1");
@@ -140,7 +140,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_AtZeroHPThePlayerDiesOnceLosesALifeAndTheLevelReloads()
+    public void AtZeroHPThePlayerDiesOnceLosesALifeAndTheLevelReloads()
     {
         int lives = LivesLeft;
         Controller.setDamage(100);
@@ -160,7 +160,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_LosingTheLastLifeLeadsToGameOverAndJumpStartsAgainWithThreeLives()
+    public void LosingTheLastLifeLeadsToGameOverAndJumpStartsAgainWithThreeLives()
     {
         for (int lives = LivesLeft; lives > 0; lives--)
         {
@@ -174,7 +174,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_TravelKeepsOneGameControllerAndItsLivesAndBindsTheNewScene()
+    public void TravelKeepsOneGameControllerAndItsLivesAndBindsTheNewScene()
     {
         string lives = Lives;
         var controller = Controller;
@@ -190,7 +190,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_TheDeadLineKillsAndTheCameraStaysWhereThePlayerFell()
+    public void TheDeadLineKillsAndTheCameraStaysWhereThePlayerFell()
     {
         var camera = Find("Camera");
         Put("Player", 31, 0.5f);
@@ -205,7 +205,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_SpikesHurtOnTouchAndEveryTwoSecondsOnlyWhileAlive()
+    public void SpikesHurtOnTouchAndEveryTwoSecondsOnlyWhileAlive()
     {
         Put("Player", 8, 1);
         Play("2");
@@ -224,7 +224,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_BulletsHitThePlayerAndStopOrVanishAfterTwentyFiveSeconds()
+    public void BulletsHitThePlayerAndStopOrVanishAfterTwentyFiveSeconds()
     {
         var first = Find("Bullet(Clone)");
         Assert.Equal(-3, first.GetComponent<Rigidbody2D>().velocity.x);
@@ -255,7 +255,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_JumperHopsInPlaceBouncesTowardsANearPlayerAndCalmsBeyondTwiceTheRadius()
+    public void JumperHopsInPlaceBouncesTowardsANearPlayerAndCalmsBeyondTwiceTheRadius()
     {
         Assert.Equal(0, Drop(0).velocity.x);
         Assert.True(Drop(23).velocity.x > 0);
@@ -266,7 +266,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_FallingPlatformFallsLosesItsColliderAndComesBack()
+    public void FallingPlatformFallsLosesItsColliderAndComesBack()
     {
         var platform = Body("FallingPlatform");
         var collider = Find("FallingPlatform").GetComponent<Collider2D>();
@@ -288,7 +288,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_MovingPlatformCarriesARiderAndShuttlesBetweenItsBumpers()
+    public void MovingPlatformCarriesARiderAndShuttlesBetweenItsBumpers()
     {
         var platform = Find("MovePlatform").transform;
         Put("Player", platform.position.x, 2.25f);
